@@ -32,8 +32,9 @@ namespace UnityEngine {
     public Vector4(float x, float y, float z, float w) {
       this.x = x; this.y = y; this.z = z; this.w = w;
     }
-    public static Vector4 Lerp(Vector4 a, Vector4 b, float t) => a + (b + a * -1f) * Mathf.Clamp01(t);
+    public static Vector4 Lerp(Vector4 a, Vector4 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
+    public static Vector4 operator -(Vector4 a, Vector4 b) => a + b * -1f;
     public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
     public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
     public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
