@@ -6,7 +6,7 @@ public class animatespotintensity : MonoBehaviour {
   [SerializeField] private float coneMax;
   void Update () {
     GetComponent<Light>().intensity += Time.deltaTime * speed;
-    float relation = GetComponent<Light>().intensity / max;
+    float relation = Mathf.Min (GetComponent<Light>().intensity / max, 1f);
     cone.localScale = Vector3.one * relation * coneMax;
     if (GetComponent<Light>().intensity > max) {
       GetComponent<Light>().intensity = max;

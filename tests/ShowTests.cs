@@ -154,6 +154,7 @@ public class ShowTests {
   [Fact]
   public void TwisterPlacesDrivenChildrenOnTheCurveThroughItsFirstFourChildren() {
     var twister = new GameObject("Twister");
+    twister.transform.position = new Vector3(0f, 0f, 5f);
     foreach (var point in new[] { Vector3.zero, new Vector3(0f, 4f, 0f), new Vector3(4f, 4f, 0f), new Vector3(4f, 0f, 0f) }) {
       Child("Control", twister, point);
     }
@@ -165,8 +166,8 @@ public class ShowTests {
     for (int i = 0; i < 50; ++i) {
       Engine.Frame(0.02f);
     }
-    Assert.True((drive.transform.GetChild(1).position - new Vector3(2f, 3f, 0f)).sqrMagnitude < 1e-4f);
-    Assert.True((drive.transform.GetChild(2).position - new Vector3(4f, 0f, 0f)).sqrMagnitude < 1e-4f);
+    Assert.True((drive.transform.GetChild(1).position - new Vector3(2f, 3f, 5f)).sqrMagnitude < 1e-4f);
+    Assert.True((drive.transform.GetChild(2).position - new Vector3(4f, 0f, 5f)).sqrMagnitude < 1e-4f);
   }
 
   [Fact]

@@ -36,16 +36,6 @@ namespace UnityEngine {
     public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
     public static Vector4 operator -(Vector4 a, Vector4 b) => a + b * -1f;
     public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-    public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
-    public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-  }
-
-  public struct Matrix4x4 {
-    private Vector4 column0, column1, column2, column3;
-    public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3) {
-      this.column0 = column0; this.column1 = column1; this.column2 = column2; this.column3 = column3;
-    }
-    public static Vector4 operator *(Matrix4x4 m, Vector4 v) => m.column0 * v.x + m.column1 * v.y + m.column2 * v.z + m.column3 * v.w;
   }
 
   public struct Quaternion {

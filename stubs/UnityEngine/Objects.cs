@@ -94,16 +94,8 @@ namespace UnityEngine {
       get => parent == null ? localRotation : parent.rotation * localRotation;
       set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
     }
-    public Matrix4x4 localToWorldMatrix {
-      get {
-        Vector3 origin = position;
-        Vector4 point = origin;
-        point.w = 1f;
-        return new Matrix4x4(TransformPoint(new Vector3(1f, 0f, 0f)) - origin, TransformPoint(new Vector3(0f, 1f, 0f)) - origin, TransformPoint(Vector3.forward) - origin, point);
-      }
-    }
     public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-    private Vector3 TransformPoint(Vector3 point) {
+    public Vector3 TransformPoint(Vector3 point) {
       Vector3 inParent = localPosition + localRotation * Vector3.Scale(localScale, point);
       return parent == null ? inParent : parent.TransformPoint(inParent);
     }
