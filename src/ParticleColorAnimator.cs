@@ -6,7 +6,7 @@ public class ParticleColorAnimator : MonoBehaviour {
   /// The integer part picks the sample and the fraction blends linearly; indexes past the end hold
   /// the last colour.
   /// </summary>
-  private Color FValue(int id, float param) {
+  private Color CValue(int id, float param) {
     id = Mathf.Clamp (id, 0, samples.Length - 1);
     Color val = samples[id];
     if (id >= samples.Length - 1) {
@@ -23,7 +23,7 @@ public class ParticleColorAnimator : MonoBehaviour {
     if (param >= 0f) {
       int i = (int)param;
       param = param - i;
-      GetComponent<ParticleSystem>().startColor = FValue(i, param);
+      GetComponent<ParticleSystem>().startColor = CValue(i, param);
     }
   }
 }
