@@ -47,9 +47,9 @@ public class Twister : MonoBehaviour {
         float x2 = R + Random.value * spread;
         float y2 = R + Random.value * spread;
         Vector3 pc = p + axis * Random.value * spread + x2 * Mathf.Sin(theta) * angle0 + y2 * Mathf.Cos(theta) * angle1;
-        Vector3 pclobal = transform.TransformPoint (pc);
-        drivegroup.GetChild(i).LookAt (pclobal, -angle1);
-        drivegroup.GetChild(i).position = pclobal;
+        Vector3 pcGlobal = transform.TransformPoint (pc);
+        drivegroup.GetChild(i).LookAt (pcGlobal, -angle1);
+        drivegroup.GetChild(i).position = pcGlobal;
       }
       prev = p;
     }
